@@ -1,16 +1,31 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 public class LanguageTexts : MonoBehaviour
 {
     public static LanguageTexts Instance;
     public LanguageText[] texts;
+    public List<LabelLanguageInfo> labelInfos = new List<LabelLanguageInfo>();
+    public List<SpriteLanguageInfo> spriteInfos = new List<SpriteLanguageInfo>();
 
     private LanguageText tempText;
 
     void Awake()
     {
         Instance = this;
+    }
+    void Start()
+    {
+        bool isRussian = Application.systemLanguage == SystemLanguage.Russian;
+        foreach (LabelLanguageInfo info in labelInfos)
+        {
+            if (isRussian) info.ApplyRussianLanguage(); else info.ApplyEnglishLanguage();
+        }
+        foreach (SpriteLanguageInfo info in spriteInfos)
+        {
+            if (isRussian) info.ApplyRussianLanguage(); else info.ApplyEnglishLanguage();
+        }
     }
     public string GetText(string _name)
     {
