@@ -102,7 +102,7 @@ public static class GameScene
 		var rvc = Child(managers, "RewardedVideo").AddComponent<RewardedVideoController>();
 		rvc.autogenerateShopPrices = true;
 		rvc.useCustomCurrency = true;
-		rvc.currency = 1000;
+		rvc.currency = 5000;
 		rvc.successSound = sounds["success"];
 		rvc.denySound = sounds["deny"];
 		var achieveManager = Child(managers, "Achievements").AddComponent<AchieveManager>();
