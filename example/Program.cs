@@ -36,8 +36,11 @@ public static class Program
 				Console.WriteLine("Cannot do that: " + e.Message);
 			}
 			Engine.Step(FrameTime);
-			foreach (var label in Labels().Where(l => !before.TryGetValue(l.Key, out var text) || text != l.Value))
+			var after = Labels();
+			foreach (var label in after.Where(l => !before.TryGetValue(l.Key, out var text) || text != l.Value))
 				Console.WriteLine("  " + label.Key + ": " + label.Value);
+			foreach (var label in before.Keys.Where(k => !after.ContainsKey(k)))
+				Console.WriteLine("  " + label + " (hidden)");
 		}
 		Engine.Broadcast("OnApplicationQuit");
 	}
