@@ -104,7 +104,7 @@ namespace UnityEngine
 			if (!obj) return;
 			if (obj is GameObject go)
 			{
-				if (go.activeInHierarchy) SendActivation(go, false);
+				if (go.activeInHierarchy) SendActivation(go, false, true);
 				foreach (var g in AllBelow(go))
 					foreach (var b in g.components.OfType<Behaviour>().Where(b => b.awoken)) Call(b, "OnDestroy");
 				foreach (var g in AllBelow(go))
@@ -142,17 +142,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>Awake (the first time) and OnEnable, or OnDisable, down an object's tree.</summary>
-		static void SendActivation(GameObject go, bool active)
+		static void SendActivation(GameObject go, bool active, bool destroying = false)
 		{
 			foreach (var c in go.components.ToArray())
 			{
-				if (go.activeInHierarchy != active) return;
+				if (!destroying && go.activeInHierarchy != active) return;
 				if (!(c is Behaviour b) || b.destroyed) continue;
 				if (active) Awaken(b);
 				else if (b.awoken && b.enabled) Call(b, "OnDisable");
 			}
 			foreach (var child in go.transform.children.ToArray())
-				if (child.gameObject.activeSelf) SendActivation(child.gameObject, active);
+				if (child.gameObject.activeSelf) SendActivation(child.gameObject, active, destroying);
 		}
 
 		internal static void Awaken(Behaviour b)
