@@ -317,7 +317,7 @@ public static class GameScene
 		Label(promo.invalidCode, "Text", "Invalid code");
 		promo.getRewardSound = sounds["reward"];
 		promo.promoCodes.Add(new PromoCode { promoWord = "HELLO", rewardItems = { new PromoRewardItem { type = PromoRewardItemType.Money, amount = 500 } } });
-		promo.promoCodes.Add(new PromoCode { promoWord = "CAT", useExpireDate = true, expireDate = new Vector3(12, 2030, 31), rewardItems = { new PromoRewardItem { type = PromoRewardItemType.Custom, lockItem = balls.listItems[1].lockItem } } });
+		promo.promoCodes.Add(new PromoCode { promoWord = "CAT", useExpireDate = true, expireDate = new Vector3(12, 2030, 31), rewardItems = { new PromoRewardItem { type = PromoRewardItemType.Custom, lockItem = balls.listItems[2].lockItem } } });
 
 		var piggy = Child(ui, "Piggy").AddComponent<OfflineCashController>();
 		piggy.moneyLabel = Label(piggy.gameObject, "Money");
@@ -362,20 +362,17 @@ public static class GameScene
 		ball.spriteBall = go.AddComponent<UI2DSprite>();
 		ball.type = type;
 		ball.unlockValue = unlockValue;
-		if (lockType != null)
-		{
-			var lockItem = go.AddComponent<LockItem>();
-			lockItem.typeLock = lockType.Value;
-			lockItem.lockOnStart = true;
-			lockItem.useGlobalLock = false;
-			lockItem.localLockUI = Child(go, "Lock");
-			lockItem.ui2dSpriteIcon = Sprite(lockItem.localLockUI, "Icon");
-			lockItem.simpleIcon = Blank("Video");
-			lockItem.shopIcon = Blank("Coins");
-			lockItem.priceLabel = Label(Child(lockItem.localLockUI, "Price"), "Label");
-			ball.lockItem = lockItem;
-			category.listItems.Add(new ListItem { lockItem = lockItem });
-		}
+		var lockItem = go.AddComponent<LockItem>();
+		lockItem.typeLock = lockType ?? TypeOfLock.Simple;
+		lockItem.lockOnStart = lockType != null;
+		lockItem.useGlobalLock = false;
+		lockItem.localLockUI = Child(go, "Lock");
+		lockItem.ui2dSpriteIcon = Sprite(lockItem.localLockUI, "Icon");
+		lockItem.simpleIcon = Blank("Video");
+		lockItem.shopIcon = Blank("Coins");
+		lockItem.priceLabel = Label(Child(lockItem.localLockUI, "Price"), "Label");
+		ball.lockItem = lockItem;
+		category.listItems.Add(new ListItem { lockItem = lockItem });
 		return ball;
 	}
 

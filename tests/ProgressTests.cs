@@ -118,8 +118,8 @@ public class ProgressShopTests : GameTest
 	public void BuyingABallUnlocksItAndRaisesTheVideoReward()
 	{
 		Find("UI/Shop").SetActive(true);
-		Assert.Equal(2, Find<LockItem>("UI/Shop/Ball2").itemIndex);
-		Assert.Equal(3, Find<LockItem>("UI/Shop/Ball3").itemIndex);
+		Assert.Equal(3, Find<LockItem>("UI/Shop/Ball2").itemIndex);
+		Assert.Equal(4, Find<LockItem>("UI/Shop/Ball3").itemIndex);
 		// Level 2 of a short category, multiplier 1.25: 500 * 1 + 1000 * 2 * 1.25.
 		Assert.Equal("3000", Find<UILabel>("UI/Shop/Ball3/Lock/Price/Label").text);
 		Assert.True(Find("UI/Shop/Ball3/Lock").activeSelf);
@@ -128,7 +128,7 @@ public class ProgressShopTests : GameTest
 		Assert.Equal("-3000", Find<UILabel>("UI/ShopLockDialog/BuyPrice").text);
 		Call("Managers/RewardedVideo", "ShopLockDialogYes");
 		Assert.Equal(2000, Rvc.currency);
-		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_4"));
 		Assert.False(Find("UI/Shop/Ball3/Lock").activeSelf);
 		Assert.False(Find("UI/ShopLockDialog").activeSelf);
 		Assert.Equal("+2050", Find<UILabel>("UI/RewardDialog/Amount").text);
@@ -149,14 +149,14 @@ public class ProgressShopTests : GameTest
 		string log = Progress.Log(BuyBall3);
 		Assert.Contains("[sound] deny", log);
 		Assert.Equal(2999, Rvc.currency);
-		Assert.Equal(0, PlayerPrefs.GetInt("lockitem_3"));
+		Assert.Equal(0, PlayerPrefs.GetInt("lockitem_4"));
 		Assert.True(Find("UI/Shop/Ball3/Lock").activeSelf);
 		Assert.True(Find("UI/ShopLockDialog").activeSelf);
 
 		Rvc.AddCurrency(1);
 		BuyBall3();
 		Assert.Equal(0, Rvc.currency);
-		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("lockitem_4"));
 	}
 
 	[Fact]
