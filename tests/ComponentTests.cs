@@ -9,15 +9,6 @@ public class ComponentTests : GameTest
 {
 	static AudioClip Clip(string name) { return Resources.LoadAll("Sounds").Cast<AudioClip>().First(c => c.name == name); }
 
-	static string Output(Action action)
-	{
-		var old = Console.Out;
-		var writer = new StringWriter();
-		Console.SetOut(writer);
-		try { action(); } finally { Console.SetOut(old); }
-		return writer.ToString();
-	}
-
 	/// <summary>Named one-shots always play, clip ones not over another; unknown names warn.</summary>
 	[Fact]
 	public void AudioPlayerPlaysOneShotsAndDropsClipsWhilePlaying()

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,7 +20,7 @@ public abstract class GameTest
 		PlayerPrefs.path = null;
 		PlayerPrefs.DeleteAll();
 		UIItemSlot.draggedItem = null;
-		Random.InitState(1);
+		UnityEngine.Random.InitState(1);
 		GameScene.Register();
 		SceneManager.LoadScene("Start");
 		Engine.Step(Frame);
@@ -33,6 +35,17 @@ public abstract class GameTest
 	protected static void Click(string path) { Engine.Find(path).SendMessage("OnClick"); }
 
 	protected static void Call(string path, string method) { Engine.Find(path).SendMessage(method); }
+
+	/// <summary>What the action prints: logs and the sounds played.</summary>
+	protected static string Output(Action action)
+	{
+		var old = Console.Out;
+		var writer = new StringWriter();
+		Console.SetOut(writer);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return writer.ToString();
+	}
 
 	protected static void Run(float seconds)
 	{

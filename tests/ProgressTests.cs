@@ -72,7 +72,7 @@ public class ProgressAchievementTests : GameTest
 	{
 		var m = AchieveManager.Instance;
 		m.achieves = m.achieves.Where(a => a.type != Ach.DestroyFloor && a.type != Ach.AllAchieves).ToArray();
-		string log = Progress.Log(() =>
+		string log = Output(() =>
 		{
 			m.AddLevel(Ach.DestroyFloor, 1);
 			m.AddLevel(Ach.DestroyFloor, 1f);
@@ -146,7 +146,7 @@ public class ProgressShopTests : GameTest
 	{
 		Find("UI/Shop").SetActive(true);
 		Rvc.AddCurrency(-2001);
-		string log = Progress.Log(BuyBall3);
+		string log = Output(BuyBall3);
 		Assert.Contains("[sound] deny", log);
 		Assert.Equal(2999, Rvc.currency);
 		Assert.Equal(0, PlayerPrefs.GetInt("lockitem_4"));
@@ -304,18 +304,5 @@ public class ProgressOfflineCashTests : GameTest
 		Assert.False(Find("UI/Piggy/Upgrade").activeSelf);
 		Call("UI/Piggy", "UpgradeOfflineContainer");
 		Assert.Equal(3000, RewardedVideoController.Instance.currency);
-	}
-}
-
-static class Progress
-{
-	public static string Log(Action action)
-	{
-		var old = Console.Out;
-		var writer = new StringWriter();
-		Console.SetOut(writer);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return writer.ToString();
 	}
 }
