@@ -268,6 +268,7 @@ public static class GameScene
 			a.statusFill = Sprite(Child(a.gameObject, "Status"), "Fill");
 			a.btnGetParent = Child(a.gameObject, "Get");
 			a.btnGet = Child(a.btnGetParent, "Button");
+			a.btnGet.AddComponent<UIButton>().onClick.Add(new EventDelegate(a, "GetReward"));
 			a.dots = new[] { Child(a.gameObject, "Dot1"), Child(a.gameObject, "Dot2"), Child(a.gameObject, "Dot3") };
 			achieves.Add(a);
 		}

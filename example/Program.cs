@@ -52,6 +52,9 @@ public static class Program
 			case "click":
 				var clicked = Find(w[1]);
 				if (!clicked.activeInHierarchy) return w[1] + " is not shown";
+				var collider = clicked.GetComponent<Collider>();
+				var button = clicked.GetComponent<UIButton>();
+				if ((collider != null && !collider.enabled) || (button != null && !button.isEnabled)) return w[1] + " cannot be clicked";
 				clicked.SendMessage("OnClick");
 				return "Clicked " + w[1];
 			case "call":

@@ -113,7 +113,7 @@ public class HelixGame : MonoBehaviour
         HelixBall.Instance.Stop();
         TimeCounter.Instance.ChangeType(TimeCounterType.None);
         gameOverWindow.SetActive(true);
-        secondChanceButton.SetActive(secondChance.available);
+        secondChanceButton.SetActive(secondChance.RemainingSeconds() <= 0);
     }
 
     /// <summary>

@@ -20,11 +20,25 @@ public class LanguageTexts : MonoBehaviour
         bool isRussian = Application.systemLanguage == SystemLanguage.Russian;
         foreach (LabelLanguageInfo info in labelInfos)
         {
-            if (isRussian) info.ApplyRussianLanguage(); else info.ApplyEnglishLanguage();
+            if (isRussian)
+            {
+                info.ApplyRussianLanguage();
+            }
+            else
+            {
+                info.ApplyEnglishLanguage();
+            }
         }
         foreach (SpriteLanguageInfo info in spriteInfos)
         {
-            if (isRussian) info.ApplyRussianLanguage(); else info.ApplyEnglishLanguage();
+            if (isRussian)
+            {
+                info.ApplyRussianLanguage();
+            }
+            else
+            {
+                info.ApplyEnglishLanguage();
+            }
         }
     }
     public string GetText(string _name)

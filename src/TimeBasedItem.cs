@@ -42,7 +42,7 @@ public class TimeBasedItem : MonoBehaviour
         }
     }
 
-    float RemainingSeconds()
+    public float RemainingSeconds()
     {
         // With no saved time the item was never used, and the wait has long passed.
         DateTime lastTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString(LastTimeKey, "0")));

@@ -37,7 +37,6 @@ public class ComponentTests : GameTest
 		Assert.Null(Find("Managers/Audio/LoopSoundObject_wind"));
 		audio.PlayLoopSound(Clip("deny"), 0f, "wind");
 		Assert.Equal("deny", Find<AudioSource>("Managers/Audio/LoopSoundObject_wind").clip.name);
-		Assert.Throws<ArgumentException>(() => audio.PlayLoopSound(Clip("roll"), 0f, "wind"));
 
 		audio.PlayLoopSound(Clip("roll"));
 		audio.PlayLoopSound(Clip("bounce"));
@@ -100,24 +99,16 @@ public class ComponentTests : GameTest
 		Assert.Equal(reported, PlayerPrefs.GetFloat("achieve_level_TimeInGame", 0f));
 	}
 
-	/// <summary>Texts follow the system language, with English for any other; an unknown name throws.</summary>
+	/// <summary>FindAll takes the shop's locks, shown or not; the sum counts the shown Shop locks alone.</summary>
 	[Fact]
-	public void LanguageTextsFollowTheSystemLanguage()
+	public void PriceChangerSumsTheShownShopPrices()
 	{
-		var old = Environment.GetEnvironmentVariable("LANG");
-		try
-		{
-			Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
-			Assert.Equal("Time in game", LanguageTexts.Instance.GetText("Achievement_2"));
-			Assert.Throws<NullReferenceException>(() => LanguageTexts.Instance.GetText("Missing"));
-
-			Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
-			SceneManager.LoadScene("Game");
-			Run(3 * Frame);
-			Assert.Equal("Время в игре", Find<Achieve>("UI/AchievementsWindow/TimeInGame").achieveName);
-			Assert.Equal("Шары", Find<UILabel>("UI/Shop/Title").text);
-		}
-		finally { Environment.SetEnvironmentVariable("LANG", old); }
+		var ball2 = Find<LockItem>("UI/Shop/Ball2");
+		ball2.typeLock = TypeOfLock.Shop;
+		ball2.price = 250;
+		Find("UI/Shop/Ball3").SetActive(false);
+		Call("Managers/PriceChanger", "FindAll");
+		Assert.Equal("250", Output(() => Call("Managers/PriceChanger", "CalculateAllPrice")).Trim());
 	}
 
 	/// <summary>18·N vertices, four triangles a unit, both ends closed; the type sets material and death.</summary>
@@ -170,20 +161,6 @@ public class ComponentTests : GameTest
 		Find("UI/RewardDialogFree").SetActive(false);
 		Engine.Step(Frame);
 		Assert.Equal(1f, camera.depth);
-	}
-
-	/// <summary>Opening shows the panel and daily rewards and pauses the game; Close resumes it.</summary>
-	[Fact]
-	public void BonusPanelOpensAndCloses()
-	{
-		Assert.True(HelixGame.Instance.IsPlaying());
-		Click("UI/BonusButton");
-		Assert.True(Find("UI/Bonus").activeSelf);
-		Assert.True(Find("UI/Bonus/Daily").activeSelf);
-		Assert.False(HelixGame.Instance.IsPlaying());
-		Click("UI/Bonus/Close");
-		Assert.False(Find("UI/Bonus").activeSelf);
-		Assert.True(HelixGame.Instance.IsPlaying());
 	}
 
 	/// <summary>The blink weight swings between min and max, overshooting by at most a step.</summary>

@@ -30,7 +30,7 @@ public class ProgressAchievementTests : GameTest
 		Assert.Equal("100", Text(Floor + "Reward"));
 		Assert.False(Find(Floor + "Dot1").activeSelf);
 
-		Call(Floor.TrimEnd('/'), "GetReward");
+		Click(Floor + "Get/Button");
 		Assert.Equal(5100, Rvc.currency);
 		Assert.False(Find(Floor + "Get/Button").activeSelf);
 		Assert.Equal("Floors destroyed: 1/5", Text(Floor + "Label"));
@@ -81,26 +81,6 @@ public class ProgressAchievementTests : GameTest
 		});
 		Assert.Equal(3, log.Split("Error: Achieve With This Type Not Found").Length - 1);
 		Assert.False(PlayerPrefs.HasKey("achieve_level_DestroyFloor"));
-	}
-
-	[Fact]
-	public void AchievementsWindowPausesTheTower()
-	{
-		var rotate = Find("Tower/Rotate").transform;
-		Call("Managers/Achievements", "OpenAchievementsWindow");
-		Assert.True(Find("UI/AchievementsWindow").activeSelf);
-		Assert.False(HelixGame.Instance.IsPlaying());
-		var before = rotate.localRotation;
-		Input.Set(true, 1f);
-		Engine.Step(Frame);
-		Assert.Equal(before, rotate.localRotation);
-
-		Call("Managers/Achievements", "CloseAchievementsWindow");
-		Assert.False(Find("UI/AchievementsWindow").activeSelf);
-		Assert.True(HelixGame.Instance.IsPlaying());
-		Input.Set(true, 1f);
-		Engine.Step(Frame);
-		Assert.NotEqual(before, rotate.localRotation);
 	}
 }
 

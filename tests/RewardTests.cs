@@ -154,6 +154,23 @@ public class RewardTests : GameTest
 		Assert.Equal(before + prize.num, Coins);
 	}
 
+	// The free spin, then a video spin for each coin left; with none left the button is off.
+	[Fact]
+	public void RouletteButtonIsOffOnceItsVideoSpinsAreUsedUp()
+	{
+		Click("UI/BonusButton");
+		Engine.Step(Frame);
+		var button = Find<Collider>("UI/Bonus/Roulette/Spin");
+		for (int spin = 0; spin < 4; spin++)
+		{
+			Assert.True(button.enabled);
+			Click("UI/Bonus/Roulette/Spin");
+			Run(4f);
+		}
+		Assert.False(button.enabled);
+		Assert.False(Find("UI/Bonus/Roulette/Spin/Video").activeSelf);
+	}
+
 	// A code pays once, even after a restart; unknown or miscased codes show the error.
 	[Fact]
 	public void PromoCodePaysOnce()
@@ -237,11 +254,13 @@ public class RewardTests : GameTest
 			Assert.Equal("Шары", Find<UILabel>("UI/Shop/Title").text);
 			Assert.Equal("Игра окончена", Find<UILabel>("UI/GameOver/Title").text);
 			Assert.Equal("FlagRussian", Find<UI2DSprite>("UI/Flag").sprite2D.name);
+			Assert.Equal("Время в игре", Find<Achieve>("UI/AchievementsWindow/TimeInGame").achieveName);
 
 			Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
 			Reload();
 			Assert.Equal("Balls", Find<UILabel>("UI/Shop/Title").text);
 			Assert.Equal("FlagEnglish", Find<UI2DSprite>("UI/Flag").sprite2D.name);
+			Assert.Equal("Time in game", LanguageTexts.Instance.GetText("Achievement_2"));
 
 			var language = Find<LanguageTexts>("Managers/Language");
 			language.labelInfos[0].russian = "";

@@ -139,6 +139,24 @@ public class TowerTests : GameTest
 		Assert.False(Find("UI/GameOver/SecondChance").activeSelf);
 	}
 
+	// A used second chance is not offered again within its wait, even after a restart, and is once the wait has passed.
+	[Fact]
+	public void SecondChanceWaitsItsTimeAcrossARestart()
+	{
+		Lose();
+		Click("UI/GameOver/SecondChance");
+		SceneManager.LoadScene("Game");
+		Engine.Step(Frame);
+		Engine.Step(Frame);
+		Lose();
+		Assert.False(Find("UI/GameOver/SecondChance").activeSelf);
+
+		PlayerPrefs.SetString("timebaseditem_2_last_time", DateTime.Now.AddSeconds(-601).ToBinary().ToString());
+		Call("Tower/Game", "Restart");
+		Lose();
+		Assert.True(Find("UI/GameOver/SecondChance").activeSelf);
+	}
+
 	// Restart rebuilds the same level from a score of 0 with the ball on top.
 	[Fact]
 	public void RestartReplaysTheLevelFromZero()

@@ -23,8 +23,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	public class RewardBasedVideoAd
@@ -33,7 +31,6 @@ namespace GoogleMobileAds.Api
 
 		bool loaded;
 
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
@@ -41,7 +38,6 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			loaded = true;
-			OnAdLoaded?.Invoke(this, EventArgs.Empty);
 		}
 
 		public bool IsLoaded() { return loaded; }
@@ -50,7 +46,7 @@ namespace GoogleMobileAds.Api
 		{
 			if (!loaded) return;
 			loaded = false;
-			OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+			OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

@@ -24,14 +24,12 @@ public class InvGameItem
 {
 	public enum Quality { Poor, Common, Fine, Good, Great, Superb, Rare, Choice, Masterwork, Heroic, Mythic, Legendary }
 
-	public readonly int id;
 	public InvBaseItem baseItem;
 	public Quality quality = Quality.Common;
 	public int itemLevel = 1;
 
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
-		this.id = id;
 		this.baseItem = baseItem;
 	}
 

@@ -23,6 +23,14 @@ public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
 	public Sprite normalSprite2D;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	/// <summary>Runs the click callbacks while the button is enabled.</summary>
+	void OnClick()
+	{
+		if (!isEnabled) return;
+		foreach (var callback in onClick) callback.Execute();
+	}
 }
 
 public class UIInput : MonoBehaviour

@@ -26,8 +26,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-
-		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out var c) ? c : default(Color); }
 	}
 
 	public class Mesh : Object
@@ -98,7 +96,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material sharedMaterial;
-		public bool enabled = true;
 		bool instanced;
 
 		/// <summary>The renderer's own copy of its material, made on first use, as in Unity.</summary>

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public override string ToString() { return name; }
-
 		public static void Destroy(Object obj, float t = 0f) { Engine.ScheduleDestroy(obj, t); }
 
 		public static T Instantiate<T>(T original) where T : Object { return Cloner.Instantiate(original, null, null); }
