@@ -46,8 +46,8 @@ public class LanguageTexts : MonoBehaviour
         tempText = GetTextByName(_name);
         if (tempText == null)
         {
-            // Only logs; the following line still dereferences the null result and throws.
             Debug.LogError("Text With Name  " + _name + "  Dont Found");
+            return "";
         }
         // Any system language other than Russian falls back to English.
         if (Application.systemLanguage == SystemLanguage.Russian)

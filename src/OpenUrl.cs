@@ -42,6 +42,12 @@ public class OpenUrl : MonoBehaviour {
 	}
 	
 	void OnClick () {
+#if UNITY_IPHONE
+        Application.OpenURL(iosURL);
+#elif UNITY_WP8
+        Application.OpenURL(wp8URL);
+#else
         Application.OpenURL(andoidURL);
+#endif
     }
 }

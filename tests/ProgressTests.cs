@@ -255,6 +255,8 @@ public class ProgressOfflineCashTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("OfflineCashValue"));
 		Assert.False(Find<UIButton>("UI/Piggy/Take").isEnabled);
 		Assert.Equal("PigEmpty", Find<UI2DSprite>("UI/Piggy/Pig").sprite2D.name);
+		ResumeAfter(0.5);
+		Assert.True(Find<UIButton>("UI/Piggy/Take").isEnabled);
 	}
 
 	[Fact]

@@ -154,14 +154,20 @@ public class RewardTests : GameTest
 		Assert.Equal(before + prize.num, Coins);
 	}
 
-	// The free spin, then a video spin for each coin left; with none left the button is off.
+	// The free spin, then a video spin for each coin left, a restart between them; with none left
+	// the button is off.
 	[Fact]
 	public void RouletteButtonIsOffOnceItsVideoSpinsAreUsedUp()
 	{
 		Click("UI/BonusButton");
 		Engine.Step(Frame);
+		Click("UI/Bonus/Roulette/Spin");
+		Run(4f);
+		Reload();
+		Click("UI/BonusButton");
+		Engine.Step(Frame);
 		var button = Find<Collider>("UI/Bonus/Roulette/Spin");
-		for (int spin = 0; spin < 4; spin++)
+		for (int spin = 1; spin < 4; spin++)
 		{
 			Assert.True(button.enabled);
 			Click("UI/Bonus/Roulette/Spin");

@@ -56,6 +56,7 @@ namespace Pet {
 				currentMoney += (int)add;
 				currentMoney = Mathf.Clamp (currentMoney, 0, maxMoney);
 				PlayerPrefs.SetInt (offlineCashPrefKey, currentMoney);
+				takeButton.isEnabled = true;
 			}
 			UpdateMoneyLabel ();
 			UpdatePigSprite ();
