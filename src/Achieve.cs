@@ -123,7 +123,7 @@ public class Achieve : MonoBehaviour {
             }
 
             // The ratio can exceed 1 once level passes the threshold.
-            statusFill.fillAmount = ((float)level) / ((float)levels[rewardNum]);
+            statusFill.fillAmount = level / levels[rewardNum];
             label.text = achieveName + ": " + level.ToString("0") + "/" + levels[rewardNum].ToString("0");
             if (type == AchieveManager.TypeAchive.TimeInGame)
                 label.text = achieveName + ": " + TimeParser(level) + "/" + TimeParser(levels[rewardNum]);

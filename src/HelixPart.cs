@@ -46,8 +46,8 @@ public class HelixPart : MonoBehaviour
     }
     public void SecondChanceWasActivated()
     {
-        mr.material = BlockGenerator.Instance.typePart_Properties[1].material;
-        GetComponent<HelixPart>().isDeath = false;
+        mr.material = BlockGenerator.Instance.typePart_Properties[(int)TypePart.Basic].material;
+        isDeath = false;
     }
     public void ActivateRotation()
     {

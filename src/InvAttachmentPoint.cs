@@ -31,7 +31,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform t = transform;
-				mChild = Instantiate(mPrefab, t.position, t.rotation) as GameObject;
+				mChild = Instantiate(mPrefab, t.position, t.rotation);
 				Transform ct = mChild.transform;
 				ct.parent = t;
 				// The local transform is reset after parenting so the child sits exactly on the

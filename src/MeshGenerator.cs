@@ -214,14 +214,14 @@ public class MeshGenerator : MonoBehaviour {
 		mesh.RecalculateNormals();
 		
 		//Spawn part
-		var go = (GameObject)Instantiate(partPrefab);
+		var go = Instantiate(partPrefab);
 		// The mesh always starts at angle 0, so the offset is applied as an object rotation.
 		go.transform.Rotate(Vector3.up, part.angleOffsetUnit*BlockGenerator.Instance.anglePerUnit);
 		go.GetComponent<MeshFilter>().mesh = mesh;
 
 		// The collider reuses the render mesh but is 2% taller.
 		go.GetComponent<HelixPart>().mc.transform.localScale = new Vector3(1,1.02f,1);
-		go.GetComponent<HelixPart>().mc.transform.localPosition = new Vector3(0,0,0);
+		go.GetComponent<HelixPart>().mc.transform.localPosition = Vector3.zero;
 		go.GetComponent<HelixPart>().mc.sharedMesh = mesh;
 
 		go.GetComponent<MeshRenderer>().material = BlockGenerator.Instance.typePart_Properties[part.typePartIndex].material;

@@ -242,7 +242,7 @@ public class RewardedVideoController : MonoBehaviour
                                 // With free 500 and video 2000: level 1 ×1 gives 0 + 1000 = 1000;
                                 // level 2 ×1.25 gives 500 + 2500 = 3000. The halving uses integer
                                 // division.
-                                lockItems[i].listItems[j].price = lItem.price = (int)(freeRewardAmount * (shopLevel - 1))
+                                lockItems[i].listItems[j].price = lItem.price = freeRewardAmount * (shopLevel - 1)
                                     + (int)((startVideoRewardAmount / 2) * (shopLevel * localMultiplier));
                             }
                             shopItems.Add(lItem);

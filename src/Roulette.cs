@@ -69,7 +69,7 @@ public class Roulette : MonoBehaviour {
 
 		// The spin starts at the previous stop angle and ends four full turns later at the target
 		// prize angle.
-		tr.from.z = GetComponent<TweenRotation>().to.z - 360 * 4;
+		tr.from.z = tr.to.z - 360 * 4;
 		tr.to.z = 360 * 4 + roulettePrizes [destination].angle;
 		tr.ResetToBeginning ();
 		tr.PlayForward ();
@@ -95,7 +95,7 @@ public class Roulette : MonoBehaviour {
 	void Update () {
 		// A disabled tween means the spin has finished. isToGive ensures the prize is paid only
 		// once per spin.
-		if (!GetComponent<TweenRotation> ().enabled && isToGive) {
+		if (!tr.enabled && isToGive) {
 			isToGive  = false;
 			GivePrize ();
 			if (OnRouletteStopped != null) {

@@ -107,7 +107,7 @@ namespace Pet {
 		}
 		private void UpdateMoneySlider(){
 			if (moneySlider) {
-				moneySlider.fillAmount = ((float)currentMoney / (float)maxMoney);
+				moneySlider.fillAmount = ((float)currentMoney / maxMoney);
 			}
 		}
 
