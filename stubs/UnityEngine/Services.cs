@@ -140,11 +140,3 @@ namespace UnityEngine.SceneManagement
 		internal static void Build(string sceneName) { scenes[sceneName](); }
 	}
 }
-
-namespace UnityEngine.Advertisements
-{
-	/// <summary>Unity Ads is imported by Roulette but not used.</summary>
-	public static class Advertisement
-	{
-	}
-}
