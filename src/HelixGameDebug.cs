@@ -8,8 +8,7 @@ public class HelixGameDebug : MonoBehaviour
     {
         if (HelixGame.Instance != null)
         {
-            // Stored one below the requested value, so GameOver(true) presumably advances it back
-            // to that level; the offset depends on GameOver's handling.
+            // Stored one below the requested value, as GameOver(true) advances it to that level.
             HelixGame.Instance.currentLevel = value_SetCurrentLevel -1 ;
             HelixGame.Instance.GameOver(true);
         }

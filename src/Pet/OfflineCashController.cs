@@ -1,6 +1,5 @@
 namespace Pet {
 	using System;
-	using System.Text;
 	using UnityEngine;
 
     public class OfflineCashController : MonoBehaviour {
@@ -66,10 +65,8 @@ namespace Pet {
 			currentDate = System.DateTime.Now;
 			// With no saved timestamp the default is now, so the difference is zero and nothing
 			// accrues on the first run.
-			long temp = Convert.ToInt64(PlayerPrefs.GetString (offlineTimerPrefKey, currentDate.ToBinary ().ToString ()));
-			oldDate = DateTime.FromBinary (temp);
-			TimeSpan difference = currentDate.Subtract (oldDate);
-			return difference;
+			oldDate = DateTime.FromBinary (Convert.ToInt64(PlayerPrefs.GetString (offlineTimerPrefKey, currentDate.ToBinary ().ToString ())));
+			return currentDate.Subtract (oldDate);
 		}
 
 		private void SetOfflineTime(){
